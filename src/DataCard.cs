@@ -1,0 +1,4 @@
+public class DataCard
+{
+	public string name;
+}
