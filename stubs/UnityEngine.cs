@@ -25,8 +25,8 @@ namespace UnityEngine
 			foreach (Action message in due) {
 				message ();
 			}
-			foreach (GameObject go in scene.ToArray ()) {
-				foreach (MonoBehaviour behaviour in go.activeSelf ? go.GetComponents<MonoBehaviour> () : new MonoBehaviour [0]) {
+			foreach (GameObject go in scene.Where (go => go.activeSelf).ToArray ()) {
+				foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour> ()) {
 					Invoke (behaviour, "Update");
 				}
 			}
@@ -221,8 +221,11 @@ namespace UnityEngine
 		public static Object Load (string path)
 		{
 			string file = Directory.GetFiles (Path.Combine (AppContext.BaseDirectory, "Resources", Path.GetDirectoryName (path)), Path.GetFileName (path) + ".*").FirstOrDefault ();
-			if (file == null || !file.EndsWith (".prefab")) {
-				return file == null ? null : new TextAsset { text = File.ReadAllText (file) };
+			if (file == null) {
+				return null;
+			}
+			if (!file.EndsWith (".prefab")) {
+				return new TextAsset { text = File.ReadAllText (file) };
 			}
 			GameObject prefab = new GameObject (Path.GetFileNameWithoutExtension (file));
 			Engine.scene.Remove (prefab);
