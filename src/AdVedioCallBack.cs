@@ -176,6 +176,7 @@ public class AdVedioCallBack : MonoBehaviour
 			1,
 			0,
 			0);
+		Evledex4Unity.Instance.HiddenVideoIcon();
 	}
 
 	// get a ready reward
