@@ -7,7 +7,7 @@ public class Evledex4Unity
 
 	private static Evledex4Unity mInstance;
 	//for android
-	private readonly string AdndroidAdPackageName = "com.sdkUnity.UnityApiAddition";
+	private readonly string AndroidAdClassName = "com.sdkUnity.UnityApiAddition";
 	private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
 	private readonly string AndroidPayClassName = "pay.unity.UnityPayAddition";
 	private AndroidJavaClass mAndroidAdClass;
@@ -52,7 +52,7 @@ public class Evledex4Unity
 	{
 		//for android
 		if (null == mAndroidAdClass) {
-			mAndroidAdClass = new AndroidJavaClass (AdndroidAdPackageName);
+			mAndroidAdClass = new AndroidJavaClass (AndroidAdClassName);
 		}
 		if (null == mAndroidPayClass) {
 			mAndroidPayClass = new AndroidJavaClass (AndroidPayClassName);
