@@ -73,10 +73,10 @@ public class Evledex4Unity
 		if (mWindow == null && mActivity != null) {
 			mWindow = mActivity.Call<AndroidJavaObject> ("getWindow");
 		}
-		GameObject mPopup = new GameObject ();
-		mPopup.name="AdVedioCallBack";
-		SetHandleName (mPopup.name);
-		mPopup.AddComponent<AdVedioCallBack>();
+		GameObject mAdGO = new GameObject ();
+		mAdGO.name="AdVedioCallBack";
+		SetHandleName (mAdGO.name);
+		mAdGO.AddComponent<AdVedioCallBack>();
 		GameObject mPayGO = new GameObject ();
 		mPayGO.name="PayCallback";
 		if (mAndroidPayClass != null) {
