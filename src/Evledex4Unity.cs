@@ -370,10 +370,10 @@ public class Evledex4Unity
 	// create rewards
 	public void giveRewardCards(int money, int gold, int tickets, int ticketsEvent, int recovery, int slow)
 	{
-		GameObject CanvasUIRecompensa = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("MercenariosPrefabs/CanvasUIRecompensa")) as GameObject;
-		if(CanvasUIRecompensa)
+		GameObject canvasUIRecompensa = UnityEngine.Object.Instantiate(UnityEngine.Resources.Load("MercenariosPrefabs/CanvasUIRecompensa")) as GameObject;
+		if(canvasUIRecompensa)
 		{
-			global::CanvasUIRecompensa cp = CanvasUIRecompensa.GetComponent<global::CanvasUIRecompensa>();
+			CanvasUIRecompensa cp = canvasUIRecompensa.GetComponent<CanvasUIRecompensa>();
 			List<DataCard> cards = new List<DataCard>();
 			List<int> cantidad = new List<int>();
 			if(recovery>0){
