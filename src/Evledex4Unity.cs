@@ -173,7 +173,7 @@ public class Evledex4Unity
 	{
 		DateTime beginTime = new DateTime(1970, 1, 1); //用于计算得时间起点
         TimeSpan timeSpan = DateTime.Now - beginTime; //DateTime.Now得到执行这段代码时的当前时间，与起点比较
-        long curTimeSecond = timeSpan.Ticks/10000000;  //Ticks时间的最小单位，一个10000000代表一秒（s）
+        long curTimeSecond = timeSpan.Ticks/TimeSpan.TicksPerSecond;  //Ticks时间的最小单位，一个10000000代表一秒（s）
 		return curTimeSecond	;
 	}
 	
