@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// the jobs of PLAN.md, through Evledex4Unity.Instance and the frame loop as the start drives them
+// the jobs of the facade and its callbacks, through Evledex4Unity.Instance and the frame loop as the start drives them
 public class JobTests
 {
 	Evledex4Unity game = Evledex4Unity.Instance;
